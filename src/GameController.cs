@@ -76,6 +76,7 @@ public class GameController : Singleton<GameController>
 		}
 
 		ApplicationResume();
+		SignInUser();
 	}
 
 	public void PlayOnBoarding()

@@ -211,7 +211,7 @@ public class GamePlayController : Singleton<GamePlayController>
 
         gamePlayViewController.SetOnBoardingGemState(false);
     }
-    private void PauseGame()
+    public void PauseGame()
     {
         EventManager.DoFireOpenViewEvent(Views.Pause);
 
@@ -256,7 +256,7 @@ public class GamePlayController : Singleton<GamePlayController>
     }
     void Update()
     {
-        if (gamePlayState == GamePlayState.Movement || gamePlayState == GamePlayState.RangeCompleted)
+        if ((gamePlayState == GamePlayState.Movement || gamePlayState == GamePlayState.RangeCompleted) && !pathController.isPaused)
         {
             if (direction == Direction.Down)
             {

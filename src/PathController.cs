@@ -23,6 +23,7 @@ public class PathController : GamePlayStateBaseController
 
     public bool isBottomReached;
     public bool isMoving;
+    public bool isPaused;
 
     private float screenHeightOffset = 0.4f;
     private float ropeOffset = 0.62f;
@@ -75,12 +76,12 @@ public class PathController : GamePlayStateBaseController
     
     public void PauseGame()
     {
-        
+        isPaused = true;
     }
 
     public void ResumeGame()
     {
-        
+        isPaused = false;
     }
 
     public void GameOver()

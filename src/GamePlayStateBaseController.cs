@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the game-play state controllers.
+/// </summary>
+public class GamePlayStateBaseController
+{
+}

@@ -1,0 +1,171 @@
+// Stands in for the Unity engine's host: builds the placeholder scenes, runs frames, feeds input and prints the screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Reads commands, one a line, from standard input and plays them on the game.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string dataPath = "save";
+        for (int i = 0; i < args.Length - 1; i++)
+        {
+            if (args[i] == "--data")
+            {
+                dataPath = args[i + 1];
+            }
+        }
+        EngineHost.DataPath = Path.GetFullPath(dataPath);
+
+        SceneBuilder.RegisterScenes();
+        EngineHost.LoadScene(0);
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+            {
+                continue;
+            }
+
+            Console.WriteLine("> " + line);
+            if (line == "quit")
+            {
+                break;
+            }
+
+            RunCommand(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+
+            if (EngineHost.QuitRequested)
+            {
+                EngineHost.Broadcast("OnApplicationQuit");
+                Console.WriteLine("application quit");
+                return 0;
+            }
+        }
+
+        EngineHost.Broadcast("OnApplicationQuit");
+        return 0;
+    }
+
+    private static void RunCommand(string[] words)
+    {
+        switch (words[0])
+        {
+            case "wait":
+                EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                Click(words[1]);
+                break;
+            case "drag":
+                Drag(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                break;
+            case "back":
+                Input.PressKey(KeyCode.Escape);
+                EngineHost.Step();
+                break;
+            case "pause":
+                EngineHost.Broadcast("OnApplicationPause", true);
+                EngineHost.Step();
+                break;
+            case "resume":
+                EngineHost.Broadcast("OnApplicationPause", false);
+                EngineHost.Step();
+                break;
+            case "screen":
+                PrintScreen();
+                break;
+            default:
+                Console.WriteLine("error: unknown command " + words[0]);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Calls Type.Method on the first active object's component of that type, as its button would.
+    /// </summary>
+    private static void Click(string target)
+    {
+        string[] parts = target.Split('.');
+        foreach (GameObject go in new List<GameObject>(EngineHost.AllObjects))
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            foreach (Component component in go.GetComponents<Component>())
+            {
+                if (component.GetType().Name != parts[0])
+                {
+                    continue;
+                }
+                MethodInfo method = component.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
+                if (method != null)
+                {
+                    method.Invoke(component, null);
+                    EngineHost.Step();
+                    return;
+                }
+            }
+        }
+        Console.WriteLine("error: no active " + target);
+        EngineHost.Step();
+    }
+
+    private static void Drag(float deltaX, float seconds)
+    {
+        int frames = (int)Math.Round(seconds / EngineHost.FrameTime);
+        for (int i = 0; i < frames; i++)
+        {
+            Input.SetTouch(new Vector2(deltaX, 0), TouchPhase.Moved);
+            EngineHost.Step();
+        }
+        Input.SetTouch(new Vector2(0, 0), TouchPhase.Ended);
+        EngineHost.Step();
+        Input.ClearTouch();
+    }
+
+    /// <summary>
+    /// Prints each active text that shows something and each active slider, with its object path.
+    /// </summary>
+    private static void PrintScreen()
+    {
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            Text text = go.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text))
+            {
+                Console.WriteLine(PathOf(go.transform) + ": " + text.text);
+            }
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null)
+            {
+                Console.WriteLine(PathOf(go.transform) + ": " + slider.value + " [" + slider.minValue + ".." + slider.maxValue + "]");
+            }
+        }
+        Console.WriteLine("--");
+    }
+
+    private static string PathOf(Transform transform)
+    {
+        string path = transform.gameObject.name;
+        for (Transform parent = transform.parent; parent != null; parent = parent.parent)
+        {
+            path = parent.gameObject.name + "/" + path;
+        }
+        return path;
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for the local notifications wrapper: logs and keeps the scheduled list until cancelled.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LocalNotificationController
+{
+	public class Notification
+	{
+		public int id;
+		public string title;
+		public string text;
+		public double fireSeconds;
+		public bool repeat;
+	}
+
+	/// <summary>
+	/// The notifications scheduled and not cancelled.
+	/// </summary>
+	public static List<Notification> ScheduledNotifications = new List<Notification>();
+
+	public void Initialize()
+	{
+		Debug.Log("Notifications: initialized");
+	}
+
+	public void CreateLocalNotification(int id, string title, string text, double fireSeconds, bool repeat)
+	{
+		Notification notification = new Notification();
+		notification.id = id;
+		notification.title = title;
+		notification.text = text;
+		notification.fireSeconds = fireSeconds;
+		notification.repeat = repeat;
+		ScheduledNotifications.Add(notification);
+		Debug.Log("Notifications: scheduled " + id + " \"" + text + "\" in " + fireSeconds + " s");
+	}
+
+	public void CancelNotifications()
+	{
+		ScheduledNotifications.Clear();
+		Debug.Log("Notifications: cancelled all");
+	}
+}
