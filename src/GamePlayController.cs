@@ -371,9 +371,9 @@ public class GamePlayController : Singleton<GamePlayController>
 
         direction = Direction.None;
         
-        // At the bottom the counter is set to the exact upgrade distance, because the truncated
-        // per-frame value can fall one short of it.
-        gamePlayViewController.SetDepthMetersText(Singleton<GameController>.Instance.GetCurrentDepthUpgradeModel().distance);
+        // At the bottom the counter is set to the exact dive depth (the upgrade distance, or 140 m
+        // when onboarding), because the truncated per-frame value can fall one short of it.
+        gamePlayViewController.SetDepthMetersText(Mathf.RoundToInt(maxDistance * 14f));
 
         gamePlayState = GamePlayState.Bottom;
 

@@ -42,7 +42,7 @@ public static class Program
                 break;
             }
 
-            RunCommand(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            RunCommand(line);
 
             if (EngineHost.QuitRequested)
             {
@@ -56,8 +56,12 @@ public static class Program
         return 0;
     }
 
-    private static void RunCommand(string[] words)
+    /// <summary>
+    /// Runs one command line; the tests drive the game through this too.
+    /// </summary>
+    public static void RunCommand(string line)
     {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "wait":
@@ -82,7 +86,8 @@ public static class Program
                 EngineHost.Step();
                 break;
             case "screen":
-                PrintScreen();
+                ScreenLines().ForEach(Console.WriteLine);
+                Console.WriteLine("--");
                 break;
             default:
                 Console.WriteLine("error: unknown command " + words[0]);
@@ -137,8 +142,9 @@ public static class Program
     /// <summary>
     /// Prints each active text that shows something and each active slider, with its object path.
     /// </summary>
-    private static void PrintScreen()
+    public static List<string> ScreenLines()
     {
+        List<string> lines = new List<string>();
         foreach (GameObject go in EngineHost.AllObjects)
         {
             if (!go.activeInHierarchy)
@@ -148,15 +154,15 @@ public static class Program
             Text text = go.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text))
             {
-                Console.WriteLine(PathOf(go.transform) + ": " + text.text);
+                lines.Add(PathOf(go.transform) + ": " + text.text);
             }
             Slider slider = go.GetComponent<Slider>();
             if (slider != null)
             {
-                Console.WriteLine(PathOf(go.transform) + ": " + slider.value + " [" + slider.minValue + ".." + slider.maxValue + "]");
+                lines.Add(PathOf(go.transform) + ": " + slider.value + " [" + slider.minValue + ".." + slider.maxValue + "]");
             }
         }
-        Console.WriteLine("--");
+        return lines;
     }
 
     private static string PathOf(Transform transform)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class SupportController
 {
-	public static string StorePageUrl = "https://play.google.com/store/apps/details?id=com.game.gominer";
+	public static string StorePageUrl = "https://store.example.com/apps/details?id=com.example.game";
 
 	public static string SupportMailUrl = "mailto:support@example.com";
 
