@@ -76,7 +76,7 @@ public class MainMenuViewController : BaseController
 
     public void SetGemBucketCostText(string cost)
     {
-        refs.gemBucketUpgradeCost.text = "$" + cost;
+        refs.gemBucketUpgradeCost.text = GetCostText(cost);
     }
 
     public void SetDepthValueText(string value)
@@ -86,7 +86,7 @@ public class MainMenuViewController : BaseController
 
     public void SetDepthCostText(string cost)
     {
-        refs.depthUpgradeCost.text = "$" + cost;
+        refs.depthUpgradeCost.text = GetCostText(cost);
     }
 
     public void SetOfflineEarningsValueText(string value)
@@ -97,7 +97,15 @@ public class MainMenuViewController : BaseController
 
     public void SetOfflineEarningsCostText(string cost)
     {
-        refs.offlineEarningsUpgradeCost.text = "$" + cost;
+        refs.offlineEarningsUpgradeCost.text = GetCostText(cost);
+    }
+
+    /// <summary>
+    /// A price shows with "$"; the top tier's "Max Level" shows alone.
+    /// </summary>
+    private string GetCostText(string cost)
+    {
+        return cost == TextConstants.MaxLevel ? cost.ToUpper() : "$" + cost;
     }
 
     public void SetCashText(string cash)

@@ -45,6 +45,7 @@ public static class TestGame
         AdmobController.InterstitialsShown = 0;
         IAppController.AnswerPaid = false;
         Vibration.VibrationCount = 0;
+        GameConstants.isPathInverse = true;
         LocalNotificationController.ScheduledNotifications.Clear();
         EngineHost.Reset();
         EngineHost.DataPath = dataPath;

@@ -140,19 +140,21 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints each active text that shows something and each active slider, with its object path.
+    /// Prints each visible text that shows something and each visible slider, with its object path.
+    /// Objects that are inactive or scaled to zero (themselves or a parent) are not seen, nor texts
+    /// faded out.
     /// </summary>
     public static List<string> ScreenLines()
     {
         List<string> lines = new List<string>();
         foreach (GameObject go in EngineHost.AllObjects)
         {
-            if (!go.activeInHierarchy)
+            if (!go.activeInHierarchy || IsScaledAway(go.transform))
             {
                 continue;
             }
             Text text = go.GetComponent<Text>();
-            if (text != null && !string.IsNullOrEmpty(text.text))
+            if (text != null && !string.IsNullOrEmpty(text.text) && text.color.a > 0)
             {
                 lines.Add(PathOf(go.transform) + ": " + text.text);
             }
@@ -163,6 +165,18 @@ public static class Program
             }
         }
         return lines;
+    }
+
+    private static bool IsScaledAway(Transform transform)
+    {
+        for (; transform != null; transform = transform.parent)
+        {
+            if (transform.localScale.x == 0 || transform.localScale.y == 0)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private static string PathOf(Transform transform)

@@ -36,6 +36,49 @@ public static class SceneBuilder
         {"PlayerMovementRefs.dropGemObj", 5}
     };
 
+    /// <summary>
+    /// Objects the scene holds under another object of the same refs, keyed by "Type.field", with
+    /// the parent's field: the round's HUD sits under uiContainer, which the game-play view shows
+    /// and hides; the onboarding depth counter stays outside it, as the onboarding shows no HUD.
+    /// </summary>
+    private static Dictionary<string, string> parents = new Dictionary<string, string>()
+    {
+        {"GamePlayRefs.gemCountObj", "uiContainer"},
+        {"GamePlayRefs.gemCollectedText", "uiContainer"},
+        {"GamePlayRefs.currentGemValueText", "uiContainer"},
+        {"GamePlayRefs.gemValue", "uiContainer"},
+        {"GamePlayRefs.totalEarnings", "uiContainer"},
+        {"GamePlayRefs.bucketFull", "uiContainer"},
+        {"GamePlayRefs.bucketFullText", "bucketFull"},
+        {"GamePlayRefs.startParentObject", "uiContainer"},
+        {"GamePlayRefs.tutorial", "uiContainer"},
+        {"GamePlayRefs.tapToContinueText", "onBoardingContainer"},
+        {"GamePlayRefs.onBoardingButtonObj", "onBoardingContainer"},
+        {"RewardRefs.doubleRewardObj", "doubleRewardContainer"},
+        {"RewardRefs.doubleText", "doubleRewardObj"},
+        {"RewardRefs.claimText", "doubleRewardContainer"},
+        {"RewardRefs.singleClaimText", "signleClaimContainer"}
+    };
+
+    /// <summary>
+    /// Objects the scene holds inactive because the code shows them when they are due.
+    /// </summary>
+    private static HashSet<string> hidden = new HashSet<string>()
+    {
+        "GamePlayRefs.uiContainer",
+        "GamePlayRefs.tutorial",
+        "GamePlayRefs.onBoardingContainer",
+        "GamePlayRefs.onBoardingButtonObj",
+        "GamePlayRefs.tapToContinueText",
+        "GamePlayRefs.startParentObject",
+        "GamePlayRefs.gemValue",
+        "GamePlayRefs.totalEarnings",
+        "MainMenuRefs.warningText",
+        "MainMenuRefs.gemAnimationObject",
+        "MainMenuRefs.depthTutorialObject",
+        "MainMenuRefs.gemBucketTutorialObject"
+    };
+
     // The claw hangs this far below the character; the path root sits at the claw's height.
     private static float clawOffset = -240f;
 
@@ -313,6 +356,42 @@ public static class SceneBuilder
                 field.SetValue(holder, Make(type, field.Name, holder.transform));
             }
         }
+
+        Arrange(holder);
+    }
+
+    /// <summary>
+    /// Puts the filled objects under their parents and hides those the scene holds inactive.
+    /// </summary>
+    private static void Arrange(Component holder)
+    {
+        foreach (FieldInfo field in holder.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            string key = holder.GetType().Name + "." + field.Name;
+            string parent;
+            if (parents.TryGetValue(key, out parent))
+            {
+                TransformOf(field.GetValue(holder)).SetParent(TransformOf(holder.GetType().GetField(parent).GetValue(holder)), false);
+            }
+            if (hidden.Contains(key))
+            {
+                TransformOf(field.GetValue(holder)).gameObject.SetActive(false);
+            }
+        }
+
+        if (holder is GamePlayRefs)
+        {
+            GamePlayRefs refs = (GamePlayRefs)holder;
+            // A scene label the code never sets; the sack-full badge waits at scale zero until
+            // the sack is full.
+            refs.tapToContinueText.text = "TAP TO CONTINUE";
+            refs.bucketFull.localScale = Vector3.zero;
+        }
+    }
+
+    private static Transform TransformOf(object value)
+    {
+        return value is GameObject ? ((GameObject)value).transform : ((Component)value).transform;
     }
 
     private static bool IsPlaceholderType(Type type)
