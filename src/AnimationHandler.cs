@@ -8,6 +8,7 @@ using UnityEngine.UI;
 public static class AnimationHandler
 {
     private static Sequence shakeSeq;
+    private static Sequence warningSeq;
 
     public static void Initialize()
     {
@@ -82,17 +83,22 @@ public static class AnimationHandler
     }
 
     /// <summary>
-    /// Shows the text, grows it in, holds it and fades it out; the text is hidden at the end.
+    /// Shows the text, grows it in, holds it and fades it out; the text is hidden at the end. A new
+    /// warning kills the last one's sequence, so its fade and hide don't cut the new one short.
     /// </summary>
     public static void PlayWarningAnimation(Text warningText, float duration, float stayTime)
     {
         warningText.transform.DOKill();
         warningText.DOKill();
+        if (warningSeq != null)
+        {
+            warningSeq.Kill();
+        }
         warningText.gameObject.SetActive(true);
         warningText.color = new Color(warningText.color.r, warningText.color.g, warningText.color.b, 1f);
         warningText.transform.localScale = Vector3.zero;
 
-        DOTween.Sequence()
+        warningSeq = DOTween.Sequence()
             .Append(warningText.transform.DOScale(Vector3.one, duration).SetEase(Ease.OutBack))
             .AppendInterval(stayTime)
             .Append(warningText.DOFade(0f, duration))

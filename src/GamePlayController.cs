@@ -239,6 +239,12 @@ public class GamePlayController : Singleton<GamePlayController>
 
     public void BackToHome()
     {
+        // Ends a round left from the pause dialog; at a round's normal end this repeats what is done.
+        StopAllCoroutines();
+        ReachedTopLine();
+        pathController.GameOver();
+        playerMovementController.GameOver();
+        Singleton<GameController>.Instance.ClearGemCollectionList();
         gamePlayViewController.Close();
     }
 
@@ -392,6 +398,11 @@ public class GamePlayController : Singleton<GamePlayController>
         else
         {
             yield return bottomDelay;
+            // A pause dialog opened during the stay holds the climb until it closes.
+            while (Singleton<GameController>.Instance.GetTopViewType() == Views.Pause)
+            {
+                yield return null;
+            }
             StartUpMovement();
         }
 
@@ -526,6 +537,9 @@ public class GamePlayController : Singleton<GamePlayController>
         direction = Direction.None;
         gamePlayState = GamePlayState.None;
         gameMilestone = MileStone.GoalCompleted;
+        // A gem touched during the delay would reach the goal again and start a second delay,
+        // which restarts the climb after the top and pays the round twice.
+        playerMovementController.SetPlayerCollider(false);
 
         StartCoroutine(GoalReachedDelay());
     }

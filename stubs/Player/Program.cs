@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -156,7 +157,8 @@ public static class Program
             Text text = go.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text) && text.color.a > 0)
             {
-                lines.Add(PathOf(go.transform) + ": " + text.text);
+                // Rich-text tags are drawn, not shown, as on a rich-text label.
+                lines.Add(PathOf(go.transform) + ": " + Regex.Replace(text.text, "<[^>]*>", ""));
             }
             Slider slider = go.GetComponent<Slider>();
             if (slider != null)

@@ -57,7 +57,13 @@ public static class SceneBuilder
         {"RewardRefs.doubleRewardObj", "doubleRewardContainer"},
         {"RewardRefs.doubleText", "doubleRewardObj"},
         {"RewardRefs.claimText", "doubleRewardContainer"},
-        {"RewardRefs.singleClaimText", "signleClaimContainer"}
+        {"RewardRefs.singleClaimText", "signleClaimContainer"},
+        {"GemMarketItemRefs.unDiscoveredIcon", "unDiscoveredLayer"},
+        {"GemMarketItemRefs.unDiscoveredTitle", "unDiscoveredLayer"},
+        {"MainMenuRefs.discoveredGemTransform", "gemAnimationObject"},
+        {"MainMenuRefs.gemGlow", "gemAnimationObject"},
+        {"MainMenuRefs.discoveredGemName", "gemAnimationObject"},
+        {"MainMenuRefs.discoveredGemDesc", "gemAnimationObject"}
     };
 
     /// <summary>
