@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class ApplicationController : Singleton<ApplicationController>
 {
-    private LoadingController loadingController;
     private bool isGameLoaded;
 
     public bool IsGameLoaded
@@ -18,7 +17,7 @@ public class ApplicationController : Singleton<ApplicationController>
 
     private void Start()
     {
-        loadingController = new LoadingController();
+        new LoadingController();
     }
 
     private void Update()

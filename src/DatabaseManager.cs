@@ -67,11 +67,6 @@ public static class DatabaseManager
 
 	#region String
 
-	public static string GetString(string key, string defaultValue = "")
-	{
-		return PlayerPrefs.GetString(key, defaultValue);
-	}
-
 	public static void SetString(string key, string value)
 	{
 		PlayerPrefs.SetString(key, value);

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Plays music and sound effects through SoundRefs. Sound and music can be switched off; the state
 /// is saved.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Holds the service wrappers: ads, analytics, billing, support, sign-in and cloud save, local
 /// notifications.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The upgrade pointers: after a claimed reward they point at the depth and sack upgrades until
 /// each has been used once. The used state is saved.

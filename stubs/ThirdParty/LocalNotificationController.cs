@@ -6,11 +6,7 @@ public class LocalNotificationController
 {
 	public class Notification
 	{
-		public int id;
-		public string title;
-		public string text;
 		public double fireSeconds;
-		public bool repeat;
 	}
 
 	/// <summary>
@@ -26,11 +22,7 @@ public class LocalNotificationController
 	public void CreateLocalNotification(int id, string title, string text, double fireSeconds, bool repeat)
 	{
 		Notification notification = new Notification();
-		notification.id = id;
-		notification.title = title;
-		notification.text = text;
 		notification.fireSeconds = fireSeconds;
-		notification.repeat = repeat;
 		ScheduledNotifications.Add(notification);
 		Debug.Log("Notifications: scheduled " + id + " \"" + text + "\" in " + fireSeconds + " s");
 	}

@@ -34,11 +34,6 @@ namespace UnityEngine
             get { return "Game"; }
         }
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         /// <summary>Reloads that build index at the end of the frame.</summary>
         public static void LoadLevel(int index)
         {
@@ -128,16 +123,6 @@ namespace UnityEngine
             Set(key, value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out string s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out string s) ? s : defaultValue;
@@ -146,25 +131,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Set(key, value ?? string.Empty);
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void Save()
@@ -211,12 +177,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>The scene registered under that name replaces the current one at the end of the frame.</summary>
@@ -232,11 +192,6 @@ namespace UnityEngine.SceneManagement
             EngineHost.RequestLoad(index, operation);
             return operation;
         }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { buildIndex = EngineHost.ActiveSceneIndex, name = EngineHost.SceneName(EngineHost.ActiveSceneIndex) };
-        }
     }
 }
 
@@ -244,14 +199,7 @@ namespace UnityEngine.Purchasing
 {
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 }
 

@@ -13,10 +13,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text;
@@ -29,10 +25,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public float radius = 0.5f;
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
     }
 
     public class Rigidbody2D : Component
@@ -68,9 +60,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
-        public bool mute;
         public List<AudioClip> played = new List<AudioClip>();
 
         public bool isPlaying { get; private set; }
@@ -87,11 +77,6 @@ namespace UnityEngine
         public void Stop()
         {
             isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)

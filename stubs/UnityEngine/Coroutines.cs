@@ -1,15 +1,10 @@
 // Stand-in for the Unity engine: coroutines and what they can wait for.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -19,34 +14,26 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal bool done;
 
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private int lastAdvancedFrame = -1;
         private bool waitingSeconds;
         private float secondsLeft;
         private AsyncOperation waitOperation;
-        private Coroutine waitCoroutine;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            stack.Push(routine);
         }
 
         internal bool OwnerAlive()
@@ -91,14 +78,6 @@ namespace UnityEngine
                 }
                 waitOperation = null;
             }
-            if (waitCoroutine != null)
-            {
-                if (!waitCoroutine.done)
-                {
-                    return;
-                }
-                waitCoroutine = null;
-            }
             Advance();
         }
 
@@ -106,52 +85,35 @@ namespace UnityEngine
         internal void Advance()
         {
             lastAdvancedFrame = Time.frameCount;
-            while (!done)
+            bool moved;
+            try
             {
-                IEnumerator top = stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    done = true;
+                moved = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                done = true;
+                return;
+            }
+            if (done)
+            {
+                return;
+            }
+            if (!moved)
+            {
+                done = true;
+                return;
+            }
+            switch (routine.Current)
+            {
+                case WaitForSeconds wait:
+                    waitingSeconds = true;
+                    secondsLeft = wait.seconds;
                     return;
-                }
-                if (done)
-                {
+                case AsyncOperation operation:
+                    waitOperation = operation;
                     return;
-                }
-                if (!moved)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0)
-                    {
-                        done = true;
-                        return;
-                    }
-                    continue;
-                }
-                switch (top.Current)
-                {
-                    case WaitForSeconds wait:
-                        waitingSeconds = true;
-                        secondsLeft = wait.seconds;
-                        return;
-                    case AsyncOperation operation:
-                        waitOperation = operation;
-                        return;
-                    case Coroutine coroutine:
-                        waitCoroutine = coroutine;
-                        return;
-                    case IEnumerator nested:
-                        stack.Push(nested);
-                        continue;
-                    default:
-                        return;
-                }
             }
         }
     }

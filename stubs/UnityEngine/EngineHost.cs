@@ -20,14 +20,12 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
-        private static readonly List<Object> pendingDestroy = new List<Object>();
         private static readonly List<MonoBehaviour> deferredAwake = new List<MonoBehaviour>();
         private static HashSet<long> overlapping = new HashSet<long>();
         private static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         private static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
 
         private static int deferAwakeDepth;
-        private static bool inStep;
         private static int pendingLoadIndex = -1;
         private static AsyncOperation pendingLoadOperation;
 
@@ -64,7 +62,6 @@ namespace UnityEngine
             pendingLoadIndex = -1;
             pendingLoadOperation = null;
             ActiveSceneIndex = -1;
-            inStep = false;
             deferAwakeDepth = 0;
         }
 
@@ -96,7 +93,6 @@ namespace UnityEngine
 
         public static void Step()
         {
-            inStep = true;
             try
             {
                 Time.BeginFrame();
@@ -106,18 +102,16 @@ namespace UnityEngine
                 RunCoroutines();
                 try
                 {
-                    TweenEngine.Update(Time.deltaTime, Time.unscaledDeltaTime);
+                    TweenEngine.Update(Time.deltaTime);
                 }
                 catch (Exception e)
                 {
                     Debug.LogException(e);
                 }
                 RunTriggers();
-                DestroyPending();
             }
             finally
             {
-                inStep = false;
                 Input.EndFrame();
             }
             if (pendingLoadIndex >= 0)
@@ -170,11 +164,6 @@ namespace UnityEngine
             return -1;
         }
 
-        internal static string SceneName(int buildIndex)
-        {
-            return scenes.TryGetValue(buildIndex, out var scene) ? scene.name : string.Empty;
-        }
-
         internal static void RequestLoad(int buildIndex, AsyncOperation operation)
         {
             pendingLoadIndex = buildIndex;
@@ -200,7 +189,6 @@ namespace UnityEngine
             }
             coroutines.Clear();
             pendingStart.Clear();
-            pendingDestroy.Clear();
             deferredAwake.Clear();
             overlapping = new HashSet<long>();
             TweenEngine.KillAll();
@@ -326,81 +314,6 @@ namespace UnityEngine
                 coroutine.Tick();
             }
             coroutines.RemoveAll(c => c.done);
-        }
-
-        internal static void Destroy(Object obj)
-        {
-            if (inStep)
-            {
-                pendingDestroy.Add(obj);
-            }
-            else
-            {
-                DestroyNow(obj);
-            }
-        }
-
-        private static void DestroyPending()
-        {
-            while (pendingDestroy.Count > 0)
-            {
-                List<Object> list = pendingDestroy.ToList();
-                pendingDestroy.Clear();
-                foreach (Object obj in list)
-                {
-                    DestroyNow(obj);
-                }
-            }
-        }
-
-        private static void DestroyNow(Object obj)
-        {
-            if (obj is null || obj.isDestroyed)
-            {
-                return;
-            }
-            if (obj is GameObject go)
-            {
-                go.transform.DetachFromParent();
-                DestroyTree(go);
-            }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed");
-                return;
-            }
-            else if (obj is Component component)
-            {
-                component.isDestroyed = true;
-                component.gameObject?.components.Remove(component);
-            }
-            else
-            {
-                obj.isDestroyed = true;
-            }
-            behaviours.RemoveAll(b => b.isDestroyed);
-            colliders.RemoveAll(c => c.isDestroyed);
-            objects.RemoveAll(o => o.isDestroyed);
-            foreach (Coroutine coroutine in coroutines)
-            {
-                if (!coroutine.OwnerAlive())
-                {
-                    coroutine.done = true;
-                }
-            }
-        }
-
-        private static void DestroyTree(GameObject go)
-        {
-            foreach (Transform child in go.transform.children.ToList())
-            {
-                DestroyTree(child.gameObject);
-            }
-            go.isDestroyed = true;
-            foreach (Component component in go.components)
-            {
-                component.isDestroyed = true;
-            }
         }
 
         #endregion

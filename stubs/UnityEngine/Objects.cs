@@ -49,11 +49,6 @@ namespace UnityEngine
             return !(x == y);
         }
 
-        public static implicit operator bool(Object obj)
-        {
-            return !IsNull(obj);
-        }
-
         public override bool Equals(object other)
         {
             if (other != null && !(other is Object))
@@ -76,14 +71,6 @@ namespace UnityEngine
         #endregion
 
         #region Static_API
-
-        public static void Destroy(Object obj)
-        {
-            if (!(obj is null))
-            {
-                EngineHost.Destroy(obj);
-            }
-        }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -128,15 +115,9 @@ namespace UnityEngine
             {
                 return (T)(Object)Cloner.Clone(go, parent, out _);
             }
-            if (original is Component component)
-            {
-                Cloner.Clone(component.gameObject, parent, out Dictionary<object, object> map);
-                return (T)map[component];
-            }
-            Object copy = (Object)original.MemberwiseClone();
-            copy.isDestroyed = false;
-            copy.instanceId = nextInstanceId++;
-            return (T)copy;
+            Component component = (Component)(Object)original;
+            Cloner.Clone(component.gameObject, parent, out Dictionary<object, object> map);
+            return (T)map[component];
         }
 
         #endregion
@@ -146,10 +127,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         private bool active = true;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -285,27 +262,11 @@ namespace UnityEngine
         public override string name
         {
             get { return gameObject_ != null ? gameObject_.name : base.name; }
-            set
-            {
-                if (gameObject_ != null)
-                {
-                    gameObject_.name = value;
-                }
-                else
-                {
-                    base.name = value;
-                }
-            }
         }
 
         public T GetComponent<T>()
         {
             return gameObject_ != null ? gameObject_.GetComponent<T>() : default;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject_?.GetComponent(type);
         }
     }
 
@@ -350,14 +311,6 @@ namespace UnityEngine
                 {
                     coroutine.done = true;
                 }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.done = true;
             }
         }
 
@@ -512,19 +465,11 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 }

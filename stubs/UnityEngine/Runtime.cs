@@ -13,30 +13,16 @@ namespace UnityEngine
             get { return EngineHost.FrameTime * timeScale; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return EngineHost.FrameTime; }
-        }
-
-        /// <summary>Scaled time at the start of this frame.</summary>
-        public static float time { get; private set; }
-
-        public static float unscaledTime { get; private set; }
-
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
         {
             frameCount++;
-            time += deltaTime;
-            unscaledTime += unscaledDeltaTime;
         }
 
         internal static void ResetClock()
         {
             timeScale = 1f;
-            time = 0f;
-            unscaledTime = 0f;
             frameCount = 0;
         }
     }
@@ -45,38 +31,23 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 
     public enum TouchPhase
     {
-        Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public static class Input
@@ -107,11 +78,10 @@ namespace UnityEngine
 
         #region Test_Hooks
 
-        /// <summary>One touch with this movement and phase until ClearTouch; its position follows the movement.</summary>
+        /// <summary>One touch with this movement and phase until ClearTouch.</summary>
         public static void SetTouch(Vector2 deltaPosition, TouchPhase phase)
         {
-            Vector2 start = touching ? touch.position : new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-            touch = new Touch { position = start + deltaPosition, deltaPosition = deltaPosition, phase = phase };
+            touch = new Touch { deltaPosition = deltaPosition, phase = phase };
             touching = true;
         }
 

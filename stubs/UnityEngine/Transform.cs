@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: transforms (positions add up the parent chain; rotation and scale stay out of positions).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,16 +22,6 @@ namespace UnityEngine
         {
             get { return parentTransform; }
             set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform newParent)
@@ -101,11 +90,6 @@ namespace UnityEngine
                 parentTransform.children.Remove(this);
                 parentTransform.children.Add(this);
             }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentTransform != null ? parentTransform.children.IndexOf(this) : 0;
         }
 
         #endregion

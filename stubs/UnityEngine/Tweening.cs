@@ -8,12 +8,12 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    // Only Linear, InOutSine, OutQuad (the library's default), InBack and OutBack are shaped; the others run Linear.
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InBack, OutBack, InOutBack }
+    // OutQuad is the library's default.
+    public enum Ease { Linear, InOutSine, OutQuad, InBack, OutBack }
 
     public enum LoopType { Restart, Yoyo, Incremental }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, LocalAxisAdd }
 
     #region Tweens
 
@@ -23,12 +23,10 @@ namespace DG.Tweening
 
         internal object target;
         internal float duration;
-        internal float delay;
         internal float elapsed;
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool isIndependentUpdate;
         internal bool started;
         internal bool completed;
         internal bool killed;
@@ -36,7 +34,7 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
 
         // Time the tween takes inside a sequence (endless loops count once).
-        internal float Length => delay + duration * Math.Max(loops, 1);
+        internal float Length => duration * Math.Max(loops, 1);
 
         internal bool TargetDestroyed => target is UnityEngine.Object o && o == null;
 
@@ -53,7 +51,7 @@ namespace DG.Tweening
             killed = true;
         }
 
-        // Moves the tween to its local time t (delay included).
+        // Moves the tween to its local time t.
         internal abstract void Goto(float t);
 
         // Jumps to the end and fires OnComplete (not for endless loops).
@@ -93,13 +91,12 @@ namespace DG.Tweening
 
         internal override void Goto(float t)
         {
-            if (completed || killed || t < delay)
+            if (completed || killed)
             {
                 return;
             }
             Startup();
-            float p = t - delay;
-            if (loops >= 0 && p >= duration * loops - Epsilon)
+            if (loops >= 0 && t >= duration * loops - Epsilon)
             {
                 Complete();
                 return;
@@ -109,8 +106,8 @@ namespace DG.Tweening
                 setter(1f);
                 return;
             }
-            int loop = (int)(p / duration);
-            Set(loop, (p - loop * duration) / duration);
+            int loop = (int)(t / duration);
+            Set(loop, (t - loop * duration) / duration);
         }
 
         internal override void Complete()
@@ -146,7 +143,6 @@ namespace DG.Tweening
             const float s = 1.70158f;
             switch (ease)
             {
-                case Ease.Unset:
                 case Ease.OutQuad:
                     return x * (2f - x);
                 case Ease.InOutSine:
@@ -225,17 +221,16 @@ namespace DG.Tweening
 
         internal override void Goto(float t)
         {
-            if (completed || killed || t < delay)
+            if (completed || killed)
             {
                 return;
             }
             started = true;
-            float p = t - delay;
-            bool end = p >= duration - Epsilon;
+            bool end = t >= duration - Epsilon;
             for (int i = 0; i < entries.Count && !killed; i++)
             {
                 Entry e = entries[i];
-                if (!end && e.start > p)
+                if (!end && e.start > t)
                 {
                     break;
                 }
@@ -257,13 +252,13 @@ namespace DG.Tweening
                 {
                     c.killed = true;
                 }
-                else if (end || p - e.start >= c.Length - Epsilon)
+                else if (end || t - e.start >= c.Length - Epsilon)
                 {
                     c.Complete();
                 }
                 else
                 {
-                    c.Goto(p - e.start);
+                    c.Goto(t - e.start);
                 }
             }
             if (end && !killed && !completed)
@@ -274,7 +269,7 @@ namespace DG.Tweening
 
         internal override void Complete()
         {
-            Goto(delay + duration);
+            Goto(duration);
         }
 
         internal override void CollectByTarget(object byTarget, List<Tween> found)
@@ -305,7 +300,7 @@ namespace DG.Tweening
         }
 
         // Called by the engine stand-in once a frame, after coroutines.
-        public static void Update(float deltaTime, float unscaledDeltaTime)
+        public static void Update(float deltaTime)
         {
             foreach (Tween t in active.ToArray())
             {
@@ -318,7 +313,7 @@ namespace DG.Tweening
                     t.killed = true;
                     continue;
                 }
-                t.elapsed += t.isIndependentUpdate ? unscaledDeltaTime : deltaTime;
+                t.elapsed += deltaTime;
                 t.Goto(t.elapsed);
             }
             active.RemoveAll(t => t.parent != null || t.completed || t.killed);
@@ -378,19 +373,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            return t;
-        }
-
-        // true: runs on unscaled time.
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
@@ -415,7 +397,7 @@ namespace DG.Tweening
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => V3(target, duration, () => target.position, v => target.position = v, a => endValue);
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             return F(target, duration, () => target.position.x, x =>
             {
@@ -428,7 +410,7 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => V3(target, duration, () => target.localPosition, v => target.localPosition = v, a => endValue);
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return F(target, duration, () => target.localPosition.x, x =>
             {
@@ -438,7 +420,7 @@ namespace DG.Tweening
             }, endValue);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return F(target, duration, () => target.localPosition.y, y =>
             {
@@ -449,7 +431,7 @@ namespace DG.Tweening
         }
 
         // Moves to endValue with numJumps arcs of jumpPower height on the way.
-        public static Tweener DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Tweener DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             return To(target, duration, () =>
             {
@@ -476,13 +458,13 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
             => V3(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, a => RotateEnd(a, endValue, mode));
 
-        // Scale bounces around its value vibrato times and settles back; elasticity scales the backward swings.
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        // Scale bounces around its value 10 times and settles back.
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration)
         {
             return Offset(target, duration, () => target.localScale, v => target.localScale = v, x =>
             {
-                float s = (float)Math.Sin(x * Math.PI * Math.Max(vibrato, 1));
-                return punch * ((s < 0f ? s * elasticity : s) * (1f - x));
+                float s = (float)Math.Sin(x * Math.PI * 10);
+                return punch * (s * (1f - x));
             });
         }
 
@@ -564,13 +546,9 @@ namespace DG.Tweening
             return t;
         }
 
-        // Fast turns each angle the short way round; FastBeyond360 goes straight to the angles; the Add modes add them.
+        // Fast turns each angle the short way round; LocalAxisAdd adds them.
         private static Vector3 RotateEnd(Vector3 from, Vector3 to, RotateMode mode)
         {
-            if (mode == RotateMode.FastBeyond360)
-            {
-                return to;
-            }
             if (mode != RotateMode.Fast)
             {
                 return from + to;

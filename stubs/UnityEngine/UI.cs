@@ -9,8 +9,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
-        public bool supportRichText = true;
     }
 
     public class Image : Graphic
