@@ -95,7 +95,7 @@ public class TablesTests
     }
 
     [Fact]
-    public void Upgrades_WithJustEnoughCash_PayAndMoveToTheNextTier()
+    public void Upgrades_WithJustEnoughCash_PayAndMoveToTheNextTier_ShortOfCash_AreRefused()
     {
         TestGame.Start(cash: 240);
         GameController game = GameController.Instance;
@@ -111,21 +111,16 @@ public class TablesTests
         Assert.Equal(400, game.GetDepthUpgradeCost());
         Assert.Equal(250, game.GetGemBucketUpgradeCost());
         Assert.Equal(200, game.GetOfflineEarningUpgradeCost());
-    }
-
-    [Fact]
-    public void Upgrades_ShortOfCash_AreRefused()
-    {
-        TestGame.Start(cash: 59);
-        GameController game = GameController.Instance;
 
         Assert.False(game.UpgradeDepth());
         Assert.False(game.UpgradGemBucket());
         Assert.False(game.UpgradeOfflineEarning());
 
-        Assert.Equal(59, PlayerData.Cash);
-        Assert.Equal(100, PlayerData.CurrentDistance);
-        Assert.Equal(100, game.GetDepthUpgradeCost());
+        Assert.Equal(0, PlayerData.Cash);
+        Assert.Equal(200, PlayerData.CurrentDistance);
+        Assert.Equal(12, PlayerData.GemCount);
+        Assert.Equal(2, PlayerData.OfflineEarning);
+        Assert.Equal(400, game.GetDepthUpgradeCost());
     }
 
     [Fact]
