@@ -29,7 +29,8 @@ public class ApplicationController : Singleton<ApplicationController>
     }
 
     /// <summary>
-    /// On the main menu the back key asks to quit; with no view open (a round) it pauses.
+    /// On the main menu the back key asks to quit; with no view open (a round) it pauses. During the
+    /// first-run onboarding it does nothing.
     /// </summary>
     private void OnBackPressed()
     {
@@ -39,7 +40,7 @@ public class ApplicationController : Singleton<ApplicationController>
         {
             EventManager.DoFireOpenViewEvent(Views.ConfirmationDialog, GetQuitDialogModel());
         }
-        else if (topView == Views.None)
+        else if (topView == Views.None && GameData.IsOnBoardingComplete)
         {
             Singleton<GamePlayController>.Instance.PauseGame();
         }

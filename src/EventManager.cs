@@ -73,6 +73,11 @@ public static class EventManager
 
 	#region GamePlay
 
+	public static void DoFireStartGameEvent()
+	{
+		OnStartGame?.Invoke();
+	}
+
 	public static void DoFireResumeGameEvent()
 	{
 		OnResumeGame?.Invoke();

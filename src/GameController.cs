@@ -89,6 +89,7 @@ public class GameController : Singleton<GameController>
 		gemController.SetGemModelToInitialState();
 
 		viewController.CloseAllViews();
+		EventManager.DoFireStartGameEvent();
 		gamePlayController.StartGame();
 	}
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SuperMaxim.Messaging;
 using System;
+using DG.Tweening;
 
 public class GamePlayController : Singleton<GamePlayController>
 {
@@ -213,6 +214,8 @@ public class GamePlayController : Singleton<GamePlayController>
     }
     public void PauseGame()
     {
+        // Paused before the dialog opens, so the round's tweens stand still and the dialog's own play.
+        DOTween.PauseAll();
         EventManager.DoFireOpenViewEvent(Views.Pause);
 
         pathController.PauseGame();
@@ -220,6 +223,7 @@ public class GamePlayController : Singleton<GamePlayController>
 
     void ResumeGame()
     {
+        DOTween.PlayAll();
         pathController.ResumeGame();
     }
 
@@ -378,8 +382,8 @@ public class GamePlayController : Singleton<GamePlayController>
         direction = Direction.None;
         
         // At the bottom the counter is set to the exact dive depth (the upgrade distance, or 140 m
-        // when onboarding), because the truncated per-frame value can fall one short of it.
-        gamePlayViewController.SetDepthMetersText(Mathf.RoundToInt(maxDistance * 14f));
+        // when onboarding), because the truncated per-frame value can fall short of it.
+        gamePlayViewController.SetDepthMetersText(GameData.IsOnBoardingComplete ? Singleton<GameController>.Instance.GetCurrentDepthUpgradeModel().distance : (int)(maxDistance * 14f));
 
         gamePlayState = GamePlayState.Bottom;
 
@@ -399,7 +403,7 @@ public class GamePlayController : Singleton<GamePlayController>
         {
             yield return bottomDelay;
             // A pause dialog opened during the stay holds the climb until it closes.
-            while (Singleton<GameController>.Instance.GetTopViewType() == Views.Pause)
+            while (IsPauseViewOpen())
             {
                 yield return null;
             }
@@ -408,6 +412,11 @@ public class GamePlayController : Singleton<GamePlayController>
 
         pathController.isMoving = true;
 
+    }
+
+    bool IsPauseViewOpen()
+    {
+        return Singleton<GameController>.Instance.GetTopViewType() == Views.Pause;
     }
 
     void ShowTutorial()
@@ -553,6 +562,11 @@ public class GamePlayController : Singleton<GamePlayController>
         }
 
         yield return goalReachedDelay;
+        // A pause dialog opened during the delay holds the climb until it closes.
+        while (IsPauseViewOpen())
+        {
+            yield return null;
+        }
 
         if (GameData.IsOnBoardingComplete)
         {

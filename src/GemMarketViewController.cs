@@ -24,7 +24,18 @@ public class GemMarketViewController : BaseController
 
     public GemMarketViewController()
     {
+        EventManager.OnCacheGemView += CacheGemView;
+    }
 
+    /// <summary>
+    /// Builds the rows once the tables are loaded, so the first open shows them all at once.
+    /// </summary>
+    private void CacheGemView()
+    {
+        refs = Singleton<GameRefs>.Instance.viewRefs.gemMarket.GetComponent<GemMarketRefs>();
+        InitializeGemModelDict();
+        InitializeGemMarketModels();
+        SetTexts();
     }
 
 

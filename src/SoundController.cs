@@ -42,8 +42,15 @@ public class SoundController : Singleton<SoundController>
         refs.sfxSource.Stop();
     }
 
+    /// <summary>
+    /// Asking for the track already playing leaves it playing.
+    /// </summary>
     public void PlayMusic(Music music)
     {
+        if (refs.musicSource.isPlaying && refs.musicSource.clip == refs.musicClips[(int)music])
+        {
+            return;
+        }
         refs.musicSource.clip = refs.musicClips[(int)music];
         refs.musicSource.loop = true;
         if (isMusicOn)

@@ -96,7 +96,7 @@ public class LifecycleTests
     }
 
     [Fact]
-    public void Pause_BackStopsTheRound_ResumeGoesOn_HomeEndsIt()
+    public void Pause_BackStopsTheRound_ResumeGoesOn_HomeEndsIt_NoneInOnboarding()
     {
         TestGame.Start();
         TestGame.Run("click MainMenuEventHandler.Play");
@@ -110,11 +110,25 @@ public class LifecycleTests
         TestGame.Run("wait 0.3");
         Assert.NotEqual(depth, TestGame.Text("depthMeters"));
 
-        // Home during the climb, with gems in the sack: the round ends unseen and leaves nothing.
+        // During the climb nothing moves or is collected under the dialog, however long it stays.
         Assert.True(TestGame.RunUntil(() => TestGame.IsShown("tutorial"), 10));
         TestGame.Run("click GamePlayEventHandler.TutorialComplete");
         TestGame.Run("wait 1.5");
-        Assert.NotEmpty(GameController.Instance.GetGemCollectionList());
+        string collected = TestGame.Text("gemCollectedText");
+        Assert.NotEqual("0/10", collected);
+        Assert.NotEqual("10/10", collected);
+        TestGame.Run("back");
+        Func<string> gemPlaces = () => string.Join(" ", EngineHost.AllObjects
+            .Where(o => o.activeInHierarchy && o.GetComponent<GemRefs>() != null).Select(o => o.transform.position));
+        string places = gemPlaces();
+        TestGame.Run("wait 30");
+        Assert.Equal(collected, TestGame.Text("gemCollectedText"));
+        Assert.Equal(places, gemPlaces());
+        TestGame.Run("click GamePauseEventHandler.ResumeGame");
+        TestGame.Run("wait 0.1");
+        Assert.NotEqual(places, gemPlaces());
+
+        // Home during the climb, with gems in the sack: the round ends unseen and leaves nothing.
         TestGame.Run("back");
         TestGame.Run("click GamePauseEventHandler.BackToHome");
         Assert.Equal(Views.MainMenu, TestGame.TopView());
@@ -133,6 +147,13 @@ public class LifecycleTests
         TestGame.Run("click GamePauseEventHandler.ResumeGame");
         TestGame.Run("wait 3");
         Assert.NotEqual("0/10", TestGame.Text("gemCollectedText"));
+
+        // During the first-run onboarding the back key opens nothing.
+        TestGame.Start(onBoarded: false);
+        TestGame.Run("back");
+        TestGame.Run("wait 1");
+        Assert.Equal(Views.None, TestGame.TopView());
+        Assert.False(TestGame.IsShown("Pause"));
     }
 
     [Fact]

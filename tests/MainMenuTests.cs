@@ -148,8 +148,8 @@ public class MainMenuTests
             DatabaseManager.SetInt("currentDepthUpgradeIndex", 1);
             PlayerData.CurrentGemId = 2;
         });
+        // The rows were built at loading, so the first open shows them all at once.
         TestGame.Run("click MainMenuEventHandler.ShowGemMarket");
-        TestGame.Run("wait 1");
 
         GemMarketItemRefs[] rows = EngineHost.AllObjects.Select(o => o.GetComponent<GemMarketItemRefs>())
             .Where(r => r != null && r.gameObject.activeInHierarchy).ToArray();
@@ -218,6 +218,8 @@ public class MainMenuTests
         {
             Assert.Equal("OFF", TestGame.Text(toggle.ToLower() + "OffText"));
         }
+        // The rating given from the settings is kept, so the rate dialog never asks.
+        Assert.True(GameData.IsRateUsClicked);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -68,6 +69,8 @@ public class RoundTests
         TestGame.Start();
         AdmobController.SkipVideo = true;
         double first = PlayRound();
+        List<AudioClip> music = GameRefs.Instance.soundRefs.musicSource.played;
+        int musicPlays = music.Count;
         TestGame.Run("click RewardEventHandler.DoubleReward");
         EngineHost.Run(0.5f);
         Assert.False(TestGame.IsShown("doubleRewardContainer"));
@@ -78,6 +81,8 @@ public class RoundTests
         EngineHost.Run(3);
         Assert.Equal(first, PlayerData.Cash);
         Assert.Equal(first.ToString(), TestGame.Text("cash"));
+        // The menu track plays on through the claim instead of restarting.
+        Assert.Equal(musicPlays, music.Count);
 
         AdmobController.SkipVideo = false;
         double second = PlayRound();

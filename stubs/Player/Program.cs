@@ -98,10 +98,16 @@ public static class Program
 
     /// <summary>
     /// Calls Type.Method on the first active object's component of that type, as its button would.
+    /// Buttons call only the button handlers, the *EventHandler classes.
     /// </summary>
     private static void Click(string target)
     {
         string[] parts = target.Split('.');
+        if (!parts[0].EndsWith("EventHandler"))
+        {
+            Console.WriteLine("error: only *EventHandler methods can be clicked");
+            return;
+        }
         foreach (GameObject go in new List<GameObject>(EngineHost.AllObjects))
         {
             if (!go.activeInHierarchy)

@@ -30,6 +30,7 @@ namespace DG.Tweening
         internal bool started;
         internal bool completed;
         internal bool killed;
+        internal bool paused;
         internal Sequence parent;
         internal TweenCallback onComplete;
 
@@ -304,7 +305,7 @@ namespace DG.Tweening
         {
             foreach (Tween t in active.ToArray())
             {
-                if (t.parent != null || t.completed || t.killed)
+                if (t.parent != null || t.completed || t.killed || t.paused)
                 {
                     continue;
                 }
@@ -329,6 +330,21 @@ namespace DG.Tweening
             active.Clear();
         }
 
+        // Pauses or plays every running top-level tween; returns how many changed.
+        internal static int SetPausedAll(bool paused)
+        {
+            int changed = 0;
+            foreach (Tween t in active)
+            {
+                if (t.parent == null && !t.completed && !t.killed && t.paused != paused)
+                {
+                    t.paused = paused;
+                    changed++;
+                }
+            }
+            return changed;
+        }
+
         internal static int Kill(object target, bool complete)
         {
             List<Tween> found = new List<Tween>();
@@ -351,6 +367,12 @@ namespace DG.Tweening
     {
         public static Sequence Sequence()
             => TweenEngine.Add(new DG.Tweening.Sequence());
+
+        public static int PauseAll()
+            => TweenEngine.SetPausedAll(true);
+
+        public static int PlayAll()
+            => TweenEngine.SetPausedAll(false);
     }
 
     #endregion
