@@ -71,6 +71,7 @@ namespace UnityEngine
             if (clip != null)
             {
                 played.Add(clip);
+                Debug.Log("Audio: play " + clip.name);
             }
         }
 
