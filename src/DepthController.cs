@@ -68,11 +68,11 @@ public class DepthController
 	}
 
 	/// <summary>
-	/// The table rows must be added first, or a saved index past the table's end throws.
+	/// The table rows must be added first; a saved index past a shorter table is clamped to its last row.
 	/// </summary>
 	public void LoadData()
 	{
-		currentDepthUpgradeIndex = DatabaseManager.GetInt("currentDepthUpgradeIndex", 0);
+		currentDepthUpgradeIndex = Mathf.Min(DatabaseManager.GetInt("currentDepthUpgradeIndex", 0), depthUpgradeList.Count - 1);
 		currentDepthUpgradeModel = depthUpgradeList[currentDepthUpgradeIndex];
 		SetUpgradeCost();
 	}

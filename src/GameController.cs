@@ -320,15 +320,17 @@ public class GameController : Singleton<GameController>
 				{
 					value = state["playerCash"];
 					int playerCash = int.Parse(value);
+					PlayerData.AddCash(playerCash - PlayerData.Cash);
 				}
 
 				if (state.ContainsKey("playerGemCount"))
 				{
 					value = state["playerGemCount"];
 					int playerGemCount = int.Parse(value);
+					PlayerData.UpdateGemCount(playerGemCount);
 				}
 
-				// Saves before reloading so the higher score survives the scene restart.
+				// Saves before reloading so the cloud's score, cash and gem count survive the scene restart.
 				SaveGameState();
 				ReloadGame();
 			}

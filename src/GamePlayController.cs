@@ -762,8 +762,6 @@ public class GamePlayController : Singleton<GamePlayController>
         Singleton<GameController>.Instance.GemCollected(collectedGemModel);
         GemCollected(Singleton<GameController>.Instance.GetGemCollectionList().Count, gemId, isSpecialGem);
 
-        Singleton<SoundController>.Instance.PlaySfx(Sfx.GemPickup, 0.5f);
-
     }
 
     /// <summary>

@@ -539,7 +539,11 @@ public class GamePlayViewController : BaseController
     /// </summary>
     public void ShowDepthMeters()
     {
+        // A running hide is killed first, so its fade and deactivation don't undo this show.
         // Zero-duration fades restore full alpha after HideDepthMeters faded these to zero.
+        refs.depthMeters.DOKill();
+        refs.meterRightLine.DOKill();
+        refs.meterLeftLine.DOKill();
         refs.depthMeters.DOFade(1f, 0f);
         refs.meterRightLine.DOFade(1f, 0f);
         refs.meterLeftLine.DOFade(1f, 0f);

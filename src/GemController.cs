@@ -163,8 +163,8 @@ public class GemController
     public void LoadData()
     {
         // Only ids 1..Count are checked, so gem models must be added before this runs. The upgrade
-        // tiers must also be added first, and the saved index must stay below their count, or the
-        // lookup below throws.
+        // tiers must also be added first; a saved index past a shorter table is clamped to its last
+        // tier.
         for (int i = 1; i <= gemModelsDict.Count ; i++)
         {
           if(DatabaseManager.GetBool("DiscoveredGem"+ i,false))
@@ -172,7 +172,7 @@ public class GemController
               discoveredGemsList.Add(i);
           }
         }
-        currentGemCollectionUpgradeIndex = DatabaseManager.GetInt("currentGemCountIndex",0);
+        currentGemCollectionUpgradeIndex = Mathf.Min(DatabaseManager.GetInt("currentGemCountIndex",0), gemCollectionUpgradeList.Count - 1);
         currentGemCollectionUpgradeModel = gemCollectionUpgradeList[currentGemCollectionUpgradeIndex];
         SetUpgradeCost();
     }

@@ -163,8 +163,9 @@ public class GemMarketViewController : BaseController
 
     private void UnCoverDiscoveredGems()
     {
-        // Uncovers ids 1 to CurrentGemId in order; 0 uncovers none. An id without a row throws.
-        for (int i = 1; i <= PlayerData.CurrentGemId; i++)
+        // Uncovers ids 1 to CurrentGemId in order; 0 uncovers none. Rows still being built are
+        // uncovered when the build ends.
+        for (int i = 1; i <= PlayerData.CurrentGemId && i <= gemMarketItemRefsDict.Count; i++)
         {
             gemMarketItemRefsDict[i].unDiscoveredLayer.SetActive(false);
         }

@@ -305,7 +305,9 @@ public class MainMenuViewController : BaseController
 
         refs.discoveredGemImage.sprite = UIIconsData.Instance.GemsIcons[PlayerData.CurrentGemId - 1];
 
-        // The glow turns 360 degrees every 5 s and loops without end.
+        // The glow turns 360 degrees every 5 s and loops without end; the last discovery's turn is
+        // killed first.
+        refs.gemGlow.DOKill();
         refs.gemGlow.DOLocalRotate(new Vector3(0, 0, 360), 5, RotateMode.LocalAxisAdd).SetLoops(-1).SetEase(Ease.Linear);
     }
 

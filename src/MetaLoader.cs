@@ -41,6 +41,8 @@ public class MetaLoader
 		{
 			reader = File.OpenText(downloadPath);
 			data = reader.ReadToEnd();
+			// Closed at once, so no failure path below leaves the file open or blocks its deletion.
+			reader.Close();
 			
 			try
 			{

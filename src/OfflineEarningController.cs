@@ -71,9 +71,8 @@ public class OfflineEarningController
     
     public void LoadData()
     {
-        // The saved index is used directly, so the list must hold at least that many entries plus
-        // one.
-        currentofflineEarningUpgradeIndex = DatabaseManager.GetInt("currentOfflineEarningUpgradeIndex", 0);
+        // A saved index past a shorter table is clamped to its last level.
+        currentofflineEarningUpgradeIndex = Mathf.Min(DatabaseManager.GetInt("currentOfflineEarningUpgradeIndex", 0), offlineEarningUpgradeList.Count - 1);
         currentOfflineEarningModel = offlineEarningUpgradeList[currentofflineEarningUpgradeIndex];
         SetUpgradeCost();
     }
@@ -120,9 +119,10 @@ public class OfflineEarningController
 
     private long GetUserAwayTime()
     {
-        // With no saved time the default is now, giving 0 minutes.
+        // With no saved time the default is now, giving 0 minutes. The saved local time is compared
+        // in UTC, so a daylight-saving change in between adds or takes no hour.
         DateTime appPauseTime = DatabaseManager.GetTime("ApplicationPauseTime", DateTime.Now);
-        TimeSpan timeDifference = DateTime.Now.Subtract(appPauseTime);
+        TimeSpan timeDifference = DateTime.UtcNow.Subtract(appPauseTime.ToUniversalTime());
         // Holds whole minutes, truncated: 2 min 59 s gives 2.
         long seconds = (long)timeDifference.TotalMinutes;
         return seconds;

@@ -37,8 +37,10 @@ public class RegionController {
                 currentRegionData = depthRegionList[currentRegionIndex];
                 EventManager.DoFireRegionChangedEvent(currentRegionData);
             }
-        } else if (direction == Direction.Up) {
-            if (gameDistance < checkRegionValue) {
+        } else if (direction == Direction.Up && currentRegionIndex > 0) {
+            // Going up, the region is left above the depth where the one before it ends.
+            RegionsModel previousRegionData = depthRegionList[currentRegionIndex - 1];
+            if (gameDistance < (GameData.IsOnBoardingComplete ? previousRegionData.depth : previousRegionData.onBoardingDepth)) {
                 currentRegionIndex--;
                 if (currentRegionIndex < 0) {
                     currentRegionIndex = 0;

@@ -22,9 +22,9 @@ public class vHUDRewardAnimation {
     }
     public void AnimateReward(double rewardQuantity, CurrencyType rewardType, Transform target, float maxObjects = 24) {
         Singleton<SoundController>.Instance.PlaySfx(Sfx.RewardCollection, 0.8f);
-        // One image per currency unit, at least 1 and at most maxObjects. For example, 10 coins
-        // give 10 images and 500 give 24.
-        float loopCount = Mathf.Clamp(((float)rewardQuantity), 1f, maxObjects);
+        // One image per currency unit, a part unit taking one too, at least 1 and at most
+        // maxObjects. For example, 10 coins give 10 images and 500 give 24.
+        float loopCount = Mathf.CeilToInt(Mathf.Clamp(((float)rewardQuantity), 1f, maxObjects));
         var woolObjs = new Dictionary<Vector3, GameObject>();
         // Each image pays an equal rounded share. For example, 500 / 24 rounds to 21.
         double valueCount = Math.Round((double)rewardQuantity / loopCount);

@@ -164,7 +164,7 @@ public class LifecycleTests
         string cloud = Path.Combine(dataPath, "cloud", "UserState.txt");
         Assert.Equal("playerCash=50;playerGemCount=10;HighScore=0", File.ReadAllText(cloud));
 
-        File.WriteAllText(cloud, "playerCash=7;playerGemCount=10;HighScore=500");
+        File.WriteAllText(cloud, "playerCash=7;playerGemCount=12;HighScore=500");
         string log = StartLogged(dataPath);
         Assert.Equal(500, Score.HighScore);
         Assert.Contains("HighScore=500", File.ReadAllText(Path.Combine(dataPath, "PlayerPrefs.txt")));
@@ -172,7 +172,8 @@ public class LifecycleTests
         Assert.Equal(2, Count(log, "Loading data from resources meta file"));
         Assert.Equal(2, Count(log, "PlayServices: loaded cloud data"));
         Assert.Equal(Views.MainMenu, TestGame.TopView());
-        Assert.Equal(50, PlayerData.Cash);
+        Assert.Equal(7, PlayerData.Cash);
+        Assert.Equal(12, PlayerData.GemCount);
     }
 
     [Fact]

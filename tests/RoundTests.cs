@@ -39,6 +39,8 @@ public class RoundTests
         float x = character.position.x;
         TestGame.Run("drag 10 0.3");
         Assert.True(character.position.x > x);
+        // Still at about 90 m on the climb, in the region between 50 m and 200 m.
+        Assert.Equal(2, GamePlayController.Instance.GetCurrentRegionModel().regionId);
         TestGame.Run("drag -10 0.3");
         Assert.True(TestGame.RunUntil(() => TestGame.Text("currentGemValueText") == "+10", 5));
         Assert.Equal(GameController.Instance.GetGemCollectionList().Count + "/10", TestGame.Text("gemCollectedText"));

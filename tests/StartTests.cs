@@ -131,5 +131,17 @@ public class StartTests
         Assert.False(SoundController.Instance.IsSoundOn);
         Assert.False(GameData.IsVibrationOn);
         Assert.Equal(3, GameData.GameSessions);
+
+        // Levels saved past a shorter table load as its top levels.
+        foreach (string key in new[] { "currentDepthUpgradeIndex", "currentGemCountIndex", "currentOfflineEarningUpgradeIndex" })
+        {
+            DatabaseManager.SetInt(key, 12);
+        }
+        TestGame.Reset(dataPath);
+        TestGame.Restart();
+        Assert.Equal(Views.MainMenu, TestGame.TopView());
+        Assert.Equal("MAX LEVEL", TestGame.Text("depthUpgradeCost"));
+        Assert.Equal("MAX LEVEL", TestGame.Text("gemBucketUpgradeCost"));
+        Assert.Equal("MAX LEVEL", TestGame.Text("offlineEarningsUpgradeCost"));
     }
 }
