@@ -206,7 +206,7 @@ public class PathController : GamePlayStateBaseController
                                 {
                                     pathRefs.patches[j].transform.SetAsFirstSibling();
                                     pathRefs.patches[j].localPosition = new Vector3(patchXPosition,
-                                        pathRefs.patches[lastAssignedPatch].localPosition.y * index + patchYPosition, 0);
+                                        pathRefs.patches[lastAssignedPatch].localPosition.y + patchYPosition * index, 0);
                                     index++;
                                 }
                             }

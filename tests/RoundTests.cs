@@ -42,6 +42,9 @@ public class RoundTests
         // Still at about 90 m on the climb, in the region between 50 m and 200 m.
         Assert.Equal(2, GamePlayController.Instance.GetCurrentRegionModel().regionId);
         TestGame.Run("drag -10 0.3");
+        // On the climb the patches are stacked, each one patch height above the one below.
+        float[] patchHeights = GameRefs.Instance.pathRefs.patches.Select(p => p.localPosition.y).OrderBy(y => y).ToArray();
+        Assert.All(patchHeights.Skip(1).Zip(patchHeights, (high, low) => high - low), gap => Assert.Equal(Utility.DeviceAspectRatio() * 640, gap, 1f));
         Assert.True(TestGame.RunUntil(() => TestGame.Text("currentGemValueText") == "+10", 5));
         Assert.Equal(GameController.Instance.GetGemCollectionList().Count + "/10", TestGame.Text("gemCollectedText"));
         Assert.True(TestGame.RunUntil(() => TestGame.Text("gemCollectedText") == "10/10", 10));
