@@ -344,8 +344,7 @@ public class GameController : Singleton<GameController>
 		Utility.AddDictionaryElementInDictionary(state, PlayerData.GetCloudState());
 		Utility.AddDictionaryElementInDictionary(state, Score.GetCloudState());
 
-		string userState = Utility.DictionaryToString(state);
-        return userState;
+		return Utility.DictionaryToString(state);
 	}
 
 	/// <summary>
@@ -384,8 +383,7 @@ public class GameController : Singleton<GameController>
 		
 		// 3600 * 24 = 86400 seconds, so the reminder fires one day after scheduling.
 		const double oneDay = 3600 * 24;
-		double fireTimeIntervals = oneDay; 
-		thirdPartyController.localNotificationController.CreateLocalNotification(id, title, notificationText, fireTimeIntervals, false);
+		thirdPartyController.localNotificationController.CreateLocalNotification(id, title, notificationText, oneDay, false);
 	}
 
 	public void ApplicationPause()

@@ -465,7 +465,7 @@ public class GamePlayController : Singleton<GamePlayController>
         }
         else
         {
-            gameDistance -= Time.deltaTime; ;
+            gameDistance -= Time.deltaTime;
         }
 
         gameDistanceInMeters = (int)(gameDistance * 14f);
@@ -619,7 +619,7 @@ public class GamePlayController : Singleton<GamePlayController>
             amount = PlayerData.GemCount;
         }
 
-        float filler = (float)amount / (float)PlayerData.GemCount;
+        float filler = (float)amount / PlayerData.GemCount;
 
         gamePlayViewController.UpdateGemsCountFiller(filler, amount.ToString());
 
@@ -707,7 +707,7 @@ public class GamePlayController : Singleton<GamePlayController>
 
         int totalCollectedGems = Singleton<GameController>.Instance.GetGemCollectionList().Count;
 
-        float filler = (float)totalCollectedGems / (float)PlayerData.GemCount;
+        float filler = (float)totalCollectedGems / PlayerData.GemCount;
 
         gamePlayViewController.UpdateGemsCountFiller(filler, totalCollectedGems.ToString());
 
@@ -791,11 +791,10 @@ public class GamePlayController : Singleton<GamePlayController>
         {
             currentGemId = PlayerData.CurrentGemId;
 
-            double maxTemp = (perfectGemCollectionCount * Utility.GetValue(gemModelDict, currentGemId).value);
-            maximumEarnings = maxTemp * GameConstants.starsCalculationLowerOffset;
+            maximumEarnings = perfectGemCollectionCount * Utility.GetValue(gemModelDict, currentGemId).value * GameConstants.starsCalculationLowerOffset;
         }
         Debug.Log("---currentGemId---+ " + currentGemId + "::: -------- ::: " + maximumEarnings);
-        float normalGemMultiplier = ((float)Singleton<GameController>.Instance.GetGemCollectionList().Count / (float)Singleton<GameController>.Instance.GetCurrentGemUpgradeCollectionModel().gemCount);
+        float normalGemMultiplier = (float)Singleton<GameController>.Instance.GetGemCollectionList().Count / Singleton<GameController>.Instance.GetCurrentGemUpgradeCollectionModel().gemCount;
 
         // The earnings ratio is clamped to 0..1, then scaled by the share of gemCount collected.
         // For example, earning 50 of 100 with 8 of 10 gems gives 0.5 × 100 × 0.8 = 40.

@@ -586,7 +586,7 @@ public class GamePlayViewController : BaseController
 
         // Integer division. For 75, two full stars and remainder 9 fill the third to 9/33, about
         // 0.27. For 99 and 100 there are three full stars.
-        int fullStarCount = Mathf.FloorToInt((float)(starsPercentage / 33));
+        int fullStarCount = Mathf.FloorToInt(starsPercentage / 33);
 
         int additionalFiilPercent = starsPercentage % 33;
         Sequence PlayStars = DOTween.Sequence();

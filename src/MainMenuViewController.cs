@@ -115,10 +115,8 @@ public class MainMenuViewController : BaseController
 
     public void ShowWarning(WarningType type)
     {
-        Text warningText = refs.warningText;
-        string mssg = GetWarningText(type).ToUpper();
-        warningText.text = mssg;
-        AnimationHandler.PlayWarningAnimation(warningText, 0.25f, 0.75f);
+        refs.warningText.text = GetWarningText(type).ToUpper();
+        AnimationHandler.PlayWarningAnimation(refs.warningText, 0.25f, 0.75f);
     }
 
     private string GetWarningText(WarningType type)

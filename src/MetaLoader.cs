@@ -64,8 +64,6 @@ public class MetaLoader
 			data = data.Replace( @"\r\n", "\n" );
 			data = data.Replace( @"\n" , "\n" );
 			data = data.Replace("\"", string.Empty);
-			
-			data = string.Format("{0}", data);
 		}
 		else
 		{

@@ -124,7 +124,6 @@ public class OfflineEarningController
         DateTime appPauseTime = DatabaseManager.GetTime("ApplicationPauseTime", DateTime.Now);
         TimeSpan timeDifference = DateTime.UtcNow.Subtract(appPauseTime.ToUniversalTime());
         // Holds whole minutes, truncated: 2 min 59 s gives 2.
-        long seconds = (long)timeDifference.TotalMinutes;
-        return seconds;
+        return (long)timeDifference.TotalMinutes;
     }
 }

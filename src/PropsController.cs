@@ -292,18 +292,18 @@ public class PropsController
 
     private bool SelectRandomProp ()
     {
-        return Random.Range (0 , 100) < HurdleOccuranceProbability ? true : false;
+        return Random.Range (0 , 100) < HurdleOccuranceProbability;
     }
 
     private bool CheckForSpecialGem ()
     {
 
-        return Random.Range (0 , 100) < specialGemOccuranceProbability ? true : false;
+        return Random.Range (0 , 100) < specialGemOccuranceProbability;
     }
 
     private bool IsMoveAbleProp ()
     {
-        return Random.Range (0 , 2) == 0 ? true : false;
+        return Random.Range (0 , 2) == 0;
     }
 
     private void AddActiveHurdle (GameObject hurdle , PatchID patch)

@@ -50,12 +50,10 @@ public class RewardController : BaseController {
         rewardViewController.SetRewardValueText(reward);
     }
     private void SetRewardHeader() {
-        string header = rewardModel.rewardHeading;
-        rewardViewController.SetRewardHeaderText(header);
+        rewardViewController.SetRewardHeaderText(rewardModel.rewardHeading);
     }
     private void SetRewardDesc() {
-        string desc = rewardModel.rewardDesc;
-        rewardViewController.SetRewardDescText(desc);
+        rewardViewController.SetRewardDescText(rewardModel.rewardDesc);
     }
     private void AddReward() {
         EventManager.DoFireRewardAnimationEvent(rewardModel.rewardAmount, CurrencyType.Coin);

@@ -9,7 +9,7 @@ public class RewardViewController : MonoBehaviour {
     /// </summary>
     public void Open(GameObject obj, RewardModel rewardModl) {
         if (refs == null) {
-            refs = (obj.GetComponent<RewardRefs>());
+            refs = obj.GetComponent<RewardRefs>();
         }
         rewardModel = rewardModl;
         SetTexts();

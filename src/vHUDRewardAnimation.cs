@@ -24,15 +24,15 @@ public class vHUDRewardAnimation {
         Singleton<SoundController>.Instance.PlaySfx(Sfx.RewardCollection, 0.8f);
         // One image per currency unit, a part unit taking one too, at least 1 and at most
         // maxObjects. For example, 10 coins give 10 images and 500 give 24.
-        float loopCount = Mathf.CeilToInt(Mathf.Clamp(((float)rewardQuantity), 1f, maxObjects));
+        float loopCount = Mathf.CeilToInt(Mathf.Clamp((float)rewardQuantity, 1f, maxObjects));
         var woolObjs = new Dictionary<Vector3, GameObject>();
         // Each image pays an equal rounded share. For example, 500 / 24 rounds to 21.
-        double valueCount = Math.Round((double)rewardQuantity / loopCount);
+        double valueCount = Math.Round(rewardQuantity / loopCount);
         float waitTime = DisperseObjects(woolObjs, loopCount, rewardType);
         foreach (var obj in woolObjs) {
             Singleton<GameController>.Instance.StartCoroutine(PlayPushRewardEffect(obj, waitTime, valueCount, rewardType, target));
         }
-        double totalValueProduced = (valueCount * loopCount);
+        double totalValueProduced = valueCount * loopCount;
         // The rounding remainder is paid at once and can be negative. For example, 500 − 21 × 24 =
         // −4, so the shares still total 500.
         double leftOvervalue = rewardQuantity - totalValueProduced;
@@ -44,9 +44,9 @@ public class vHUDRewardAnimation {
         for (int i = 0; i < loopCount; i++) {
             tempWoolObj = GetImageObject(GetCurrencySprite(rewardType));
             // Each image lands at a random point within 200 units of the container centre.
-            Vector3 randPos = (UnityEngine.Random.insideUnitCircle * 200f);
-            tempWoolObj.transform.DOLocalMove((Vector3)randPos, waitTime, false);
-            woolObjs.Add((Vector3)randPos, tempWoolObj);
+            Vector3 randPos = UnityEngine.Random.insideUnitCircle * 200f;
+            tempWoolObj.transform.DOLocalMove(randPos, waitTime, false);
+            woolObjs.Add(randPos, tempWoolObj);
         }
         return waitTime;
     }
@@ -55,7 +55,7 @@ public class vHUDRewardAnimation {
         // until cut short.
         yield return new WaitForSeconds(timeWait * 0.5f);
         Transform rewardObjectTransform = rewardObject.Value.transform;
-        rewardObjectTransform.DOLocalMove((Vector3)(rewardObject.Key * 1.2f), 5, false);
+        rewardObjectTransform.DOLocalMove(rewardObject.Key * 1.2f, 5, false);
         // Departure is staggered by 0.1 to 1.1 seconds per image.
         yield return new WaitForSeconds(0.1F + UnityEngine.Random.Range(0f, 1f));
         // Stops the drift so the move to the target owns the position.
