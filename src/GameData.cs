@@ -104,7 +104,7 @@ public static class GameData
 		DatabaseManager.SetBool("IsNoAdsPurchased", true);
 	}
 
-	public static void RatUsClicked()
+	public static void RateUsClicked()
 	{
 		isRateUsClicked = true;
 		DatabaseManager.SetBool("IsRateUsClicked", true);

@@ -115,7 +115,7 @@ public class GamePlayController : Singleton<GamePlayController>
         regionController = new RegionController();
         playerMovementController = new PlayerMovementController();
 
-        CalculateSpeedBasedOnAspectRation();
+        CalculateSpeedBasedOnAspectRatio();
 
         InitializeEvents();
 
@@ -259,7 +259,7 @@ public class GamePlayController : Singleton<GamePlayController>
     #endregion
 
     #region Private_Methods
-    void CalculateSpeedBasedOnAspectRation()
+    void CalculateSpeedBasedOnAspectRatio()
     {
         // The speed scales with the device aspect ratio.
         moveUpGameSpeed = 885.39996f * Utility.DeviceAspectRatio();
@@ -355,8 +355,8 @@ public class GamePlayController : Singleton<GamePlayController>
         else
         {
             speedSlowCurvetime += Time.deltaTime;
-            float curveValue2 = speedSlowCurve.Evaluate(speedSlowCurvetime);
-            gameSpeed = 1900 * (20f * curveValue2);
+            float curveValue = speedSlowCurve.Evaluate(speedSlowCurvetime);
+            gameSpeed = 1900 * (20f * curveValue);
         }
 
     }

@@ -56,8 +56,8 @@ public class LoadingController  {
 
     private IEnumerator LoadGameCR()
     {
-        var wait4seconds = new WaitForSeconds(0.3f);
-        var wait4seconds2 = new WaitForSeconds(0.2f);
+        var secondIncreaseStartWait = new WaitForSeconds(0.3f);
+        var thirdIncreaseStartWait = new WaitForSeconds(0.2f);
 
         fillAmount = 0;
         loadingViewController.UpdateLoadingFillBar(fillAmount);
@@ -70,7 +70,7 @@ public class LoadingController  {
             yield return firstIncreaseFillAmountWait;
         }
 
-        yield return wait4seconds;
+        yield return secondIncreaseStartWait;
         while (fillAmount < 0.8f)
         {
             fillAmount += secondIncreaseFactor * Time.deltaTime;
@@ -78,7 +78,7 @@ public class LoadingController  {
             yield return secondIncreaseFillAmountWait;
         }
 
-        yield return wait4seconds2;
+        yield return thirdIncreaseStartWait;
         while (fillAmount <1f)
         {
             fillAmount += thirdIncreaseFactor * Time.deltaTime;

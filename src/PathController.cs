@@ -13,7 +13,7 @@ public class PathController : GamePlayStateBaseController
     private float AspectRatio;
     private float patchYPosition;
     private float patchXPosition;
-    private float yPosition;
+    private float patchHeight;
     public bool moveInitialPatch = true;
     private float patchSpeed;
     
@@ -32,7 +32,7 @@ public class PathController : GamePlayStateBaseController
     private int lastAssignedPatch;
     private float gameDistance;
 
-    private float screenHeight;
+    private float onScreenArea;
     private float ropeVisibilityArea;
     
 
@@ -55,7 +55,7 @@ public class PathController : GamePlayStateBaseController
     private void PopulateData()
     {
         // One patch height in local units: an aspect ratio of 1.5 gives 960.
-        yPosition = AspectRatio *640 ;
+        patchHeight = AspectRatio *640 ;
         patchXPosition = pathRefs.patches[0].localPosition.x;
     }
 
@@ -65,8 +65,8 @@ public class PathController : GamePlayStateBaseController
         isBottomReached = false;
         // Trigger heights for the start patch: with a height of 960 these are 384 and 595.2. They
         // are reset here because they are set to -1 once they fire.
-        screenHeight = yPosition * screenHeightOffset;
-        ropeVisibilityArea = yPosition * ropeOffset;
+        onScreenArea = patchHeight * screenHeightOffset;
+        ropeVisibilityArea = patchHeight * ropeOffset;
         gameDistance = 0;
         currentRegionModel = Singleton<GamePlayController>.Instance.GetCurrentRegionModel();
         SetMovementParameters();
@@ -101,7 +101,7 @@ public class PathController : GamePlayStateBaseController
     {
         isPatchInverse = GameConstants.isPathInverse;
         // Inverse mode negates the step, so patches stack below and the path travels upward.
-        patchYPosition = isPatchInverse ? yPosition * -1 : yPosition;
+        patchYPosition = isPatchInverse ? patchHeight * -1 : patchHeight;
     }
 
     private void AssignInitialPosition()
@@ -171,9 +171,9 @@ public class PathController : GamePlayStateBaseController
                     pathRefs.startPatch.transform.localPosition = Vector3.zero;
                     EventManager.DoFireInitialPatchAssignedEvent();
                 }
-                else if (pathRefs.startPatch.transform.localPosition.y < screenHeight)
+                else if (pathRefs.startPatch.transform.localPosition.y < onScreenArea)
                 {
-                    screenHeight = -1;
+                    onScreenArea = -1;
                     EventManager.DoFireInitialPatchOnScreenEvent();
                 }
                 else if (pathRefs.startPatch.transform.localPosition.y < ropeVisibilityArea)

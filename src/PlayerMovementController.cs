@@ -215,10 +215,10 @@ public class PlayerMovementController
     {
         float width = playerMovementRefs.ropeRectTransform.sizeDelta.x;
 
-        float withGravityCorrection = Vector2.Distance (playerMovementRefs.hook.position , playerMovementRefs.ropeTransform.position);
+        float hookDistance = Vector2.Distance (playerMovementRefs.hook.position , playerMovementRefs.ropeTransform.position);
 
         // Converts screen pixels to 640-wide units, e.g. 300 px on a 1080 px screen gives 177.8.
-        minRopeSize = withGravityCorrection / Screen.width * 640f;
+        minRopeSize = hookDistance / Screen.width * 640f;
 
         playerMovementRefs.ropeRectTransform.sizeDelta = new Vector2 (width , minRopeSize);
 

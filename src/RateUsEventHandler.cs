@@ -9,6 +9,6 @@ public class RateUsEventHandler : MonoBehaviour {
         // Closes the dialog first, then opens the store rating and records the click.
         RateUsLater();
         Singleton<ThirdPartyController>.Instance.supportController.RateApplication();
-        GameData.RatUsClicked();
+        GameData.RateUsClicked();
     }
 }

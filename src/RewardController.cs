@@ -21,7 +21,7 @@ public class RewardController : BaseController {
         CheckForDoubleReward();
         // Runs last because for in-game rewards it picks a new heading and applies it again,
         // replacing the header set above.
-        HandleStaring();
+        HandleStars();
     }
     public void Close() {
         // Unsubscribing before AddReward means a late video callback cannot change the amount
@@ -102,10 +102,10 @@ public class RewardController : BaseController {
         rewardViewController.SetSingleRewardContainer(!isVideoAvailable);
     }
     /// <summary>
-    /// Every 33 percent fills one star. For example, 75 gives index 2 and remainder 9: two full
-    /// stars, then a third filled 9/33 ≈ 0.27.
+    /// Every 33 percent fills one star. For example, 75 gives two full stars and a remainder of 9,
+    /// which fills a third to 9/33 ≈ 0.27.
     /// </summary>
-    void HandleStaring() {
+    void HandleStars() {
         bool starReward = rewardModel.type == RewardType.InGameReward;
         rewardViewController.SetStarObj(starReward);
         if (starReward) {
@@ -114,38 +114,38 @@ public class RewardController : BaseController {
             for (int i = 0; i < totalStars; i++) {
                 rewardViewController.SetStarFillAmount(i, 0);
             }
-            int tempPercent = rewardModel.starsPercentage;
-            int tempIndex = Mathf.FloorToInt(tempPercent / 33);
-            int tempMod = tempPercent % 33;
+            int starsPercentage = rewardModel.starsPercentage;
+            int fullStarCount = Mathf.FloorToInt(starsPercentage / 33);
+            int additionalFillPercent = starsPercentage % 33;
             // Below 33 percent only the first star fills partly, and the zero-stars heading is
             // used.
-            if (tempIndex == 0) {
-                rewardViewController.SetStarFillAmount(tempIndex, tempMod / 33f);
+            if (fullStarCount == 0) {
+                rewardViewController.SetStarFillAmount(fullStarCount, additionalFillPercent / 33f);
                 rewardModel.rewardHeading = TextConstants.ZeroStarsHeading;
             } else {
-                // 99 percent or more gives index 3. With three star images no partial star
+                // 99 percent or more gives 3 full stars. With three star images no partial star
                 // follows.
-                if (tempIndex == 3) {
+                if (fullStarCount == 3) {
                     rewardModel.rewardHeading = TextConstants.ThreeStarsHeading[Random.Range(0, TextConstants.ThreeStarsHeading.Length)];
-                } else if (tempIndex == 2) {
+                } else if (fullStarCount == 2) {
                     rewardModel.rewardHeading = TextConstants.TwoStarsHeading;
                 } else {
                     rewardModel.rewardHeading = TextConstants.OneStarsHeading;
                 }
-                for (int i = 0; i < tempIndex; i++) {
+                for (int i = 0; i < fullStarCount; i++) {
                     rewardViewController.SetStarFillAmount(i, 1f);
                 }
                 // Keeps the partial-star index inside starImages when the full-star count reaches
                 // the image count.
-                if (tempIndex < totalStars) {
-                    float value = tempMod / 33f;
+                if (fullStarCount < totalStars) {
+                    float value = additionalFillPercent / 33f;
                     // Applies to whichever star is partial, so a nearly full second star also
                     // becomes full and picks a three-star heading.
                     if (value > GameConstants.threeStarsCap) {
                         value = 1;
                         rewardModel.rewardHeading = TextConstants.ThreeStarsHeading[Random.Range(0, TextConstants.ThreeStarsHeading.Length)];
                     }
-                    rewardViewController.SetStarFillAmount(tempIndex, value);
+                    rewardViewController.SetStarFillAmount(fullStarCount, value);
                 }
             }
             // Setting the header zeroes its scale. The header tween started in the view's Open

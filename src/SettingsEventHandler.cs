@@ -37,7 +37,7 @@ public class SettingsEventHandler : MonoBehaviour
     public void RateUs()
     {
         Singleton<ThirdPartyController>.Instance.supportController.RateApplication();
-        GameData.RatUsClicked();
+        GameData.RateUsClicked();
     }
 
     public void Support()

@@ -25,11 +25,11 @@ public class vHUDRewardAnimation {
         // One image per currency unit, a part unit taking one too, at least 1 and at most
         // maxObjects. For example, 10 coins give 10 images and 500 give 24.
         float loopCount = Mathf.CeilToInt(Mathf.Clamp((float)rewardQuantity, 1f, maxObjects));
-        var woolObjs = new Dictionary<Vector3, GameObject>();
+        var rewardObjects = new Dictionary<Vector3, GameObject>();
         // Each image pays an equal rounded share. For example, 500 / 24 rounds to 21.
         double valueCount = Math.Round(rewardQuantity / loopCount);
-        float waitTime = DisperseObjects(woolObjs, loopCount, rewardType);
-        foreach (var obj in woolObjs) {
+        float waitTime = DisperseObjects(rewardObjects, loopCount, rewardType);
+        foreach (var obj in rewardObjects) {
             Singleton<GameController>.Instance.StartCoroutine(PlayPushRewardEffect(obj, waitTime, valueCount, rewardType, target));
         }
         double totalValueProduced = valueCount * loopCount;
@@ -38,15 +38,15 @@ public class vHUDRewardAnimation {
         double leftOvervalue = rewardQuantity - totalValueProduced;
         AddReward(leftOvervalue, rewardType);
     }
-    private float DisperseObjects(Dictionary<Vector3, GameObject> woolObjs, float loopCount,  CurrencyType rewardType) {
-        GameObject tempWoolObj = null;
+    private float DisperseObjects(Dictionary<Vector3, GameObject> rewardObjects, float loopCount,  CurrencyType rewardType) {
+        GameObject rewardObject = null;
         float waitTime = 0.3f;
         for (int i = 0; i < loopCount; i++) {
-            tempWoolObj = GetImageObject(GetCurrencySprite(rewardType));
+            rewardObject = GetImageObject(GetCurrencySprite(rewardType));
             // Each image lands at a random point within 200 units of the container centre.
             Vector3 randPos = UnityEngine.Random.insideUnitCircle * 200f;
-            tempWoolObj.transform.DOLocalMove(randPos, waitTime, false);
-            woolObjs.Add(randPos, tempWoolObj);
+            rewardObject.transform.DOLocalMove(randPos, waitTime, false);
+            rewardObjects.Add(randPos, rewardObject);
         }
         return waitTime;
     }

@@ -140,7 +140,7 @@ public class RoundTests
     public void Stars_FromEarningsAndGemShare_PickTheHeading()
     {
         TestGame.Start(cash: 500);
-        GameData.RatUsClicked();
+        GameData.RateUsClicked();
         // gems, value of each, stars percent, heading (null: a three-star one); at 100M a perfect
         // run earns 10 gems x 10 x 0.8.
         var cases = new (int, double, int, string)[]
