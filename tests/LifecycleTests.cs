@@ -7,8 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 (away earnings), 13 (pause), 15 (cloud save) and 16 (daily reminder), and the rules
-/// they rest on.
+/// Away earnings, pause, cloud save and the daily reminder, and the rules they rest on.
 /// </summary>
 public class LifecycleTests
 {

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4, 8, 9, 11 and 14: the main menu's upgrades, gem market, settings, no ads and quit
-/// confirmation, and the rules they rest on.
+/// The main menu's upgrades, gem market, settings, no ads and quit confirmation, and the rules
+/// they rest on.
 /// </summary>
 public class MainMenuTests
 {

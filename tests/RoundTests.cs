@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public class RoundTests
 {
-    #region Jobs
+    #region Flows
 
     [Fact]
     public void Round_DivesClimbsFillsTheSackAndOpensTheRewardByStars_NoGemNoReward()

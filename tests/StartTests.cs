@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 2, 3 and 18: the start, the first-run onboarding, the main menu and progress kept over
-/// a quit, on the placeholder scene as the player runs it.
+/// The start, the first-run onboarding, the main menu and progress kept over a quit, on the
+/// placeholder scene as the player runs it.
 /// </summary>
 public class StartTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17 (the tables) and the upgrade rules jobs 3 and 4 rest on, after MetaLoader has loaded the
+/// The tables and the upgrade rules the main menu rests on, after MetaLoader has loaded the
 /// bundled tables into GameController as the game does at its start.
 /// </summary>
 public class TablesTests
