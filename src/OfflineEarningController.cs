@@ -123,7 +123,7 @@ public class OfflineEarningController
         // in UTC, so a daylight-saving change in between adds or takes no hour.
         DateTime appPauseTime = DatabaseManager.GetTime("ApplicationPauseTime", DateTime.Now);
         TimeSpan timeDifference = DateTime.UtcNow.Subtract(appPauseTime.ToUniversalTime());
-        // Holds whole minutes, truncated: 2 min 59 s gives 2.
+        // Returns whole minutes, truncated: 2 min 59 s gives 2.
         return (long)timeDifference.TotalMinutes;
     }
 }
